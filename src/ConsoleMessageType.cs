@@ -1,0 +1,7 @@
+/// <summary>
+/// A message is either an error or plain information.
+/// </summary>
+public enum ConsoleMessageType
+{
+    Error, Info
+}
