@@ -2,14 +2,6 @@ using Cysharp.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.InputSystem;
 
-public enum InputDirection
-{
-    North,
-    East,
-    South,
-    West
-}
-
 /// <summary>
 /// Polls the keyboard every frame and routes actions to whichever context is active.
 /// </summary>

@@ -1,10 +1,3 @@
-public interface IState
-{
-    void OnEnter();
-    void OnUpdate();
-    void OnExit();
-}
-
 /// <summary>
 /// Init must be called before Update or SetState, because both use the current state.
 /// </summary>
