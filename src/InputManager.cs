@@ -27,13 +27,13 @@ public class InputManager
         m_gameSettings = gameSettings;
         Locator.ProvideInputManager(this);
         m_currentContext = ContextType.Idle;
-        // The loop has no exit and runs every frame for the rest of the session.
+        // The loop runs every frame until a newer InputManager (a reloaded scene) takes its place.
         Update().Forget();
     }
 
     async UniTaskVoid Update()
     {
-        while(true)
+        while(Locator.InputManager == this)
         {   
             // All input is ignored once the game has finished.
             if (!Locator.GameManager.GameFinished)
