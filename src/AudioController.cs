@@ -106,8 +106,8 @@ public class AudioController
     public void StopAudios()
     {
         // Each Stop raises OnAudioEnded, which releases the emitter and removes it from
-        // m_activeEmitters while this loop is still iterating that list.
-        foreach (AudioEmitter emitter in m_activeEmitters)
+        // m_activeEmitters, so the loop runs over a copy of that list.
+        foreach (AudioEmitter emitter in m_activeEmitters.ToArray())
         {
             emitter.Stop();
         }

@@ -27,5 +27,6 @@ public class Chat
     {
         // The indexer throws KeyNotFoundException for an unknown name.
         Conversation conversation = m_conversations[name];
+        OnShowMessages?.Invoke(conversation.Messages.Select(message => message.Message).ToArray());
     }
 }
