@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -62,7 +63,8 @@ public class Host
         }
         else if (command.Groups[1].Value == "wait")
         {
-            for (float waited = 0f; waited < float.Parse(command.Groups[2].Value); waited += FRAME_TIME)
+            float seconds = float.Parse(command.Groups[2].Value, CultureInfo.InvariantCulture);
+            for (float waited = 0f; waited < seconds; waited += FRAME_TIME)
                 Engine.Frame(FRAME_TIME);
         }
         else if (line == "[quit]")
