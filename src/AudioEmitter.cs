@@ -62,6 +62,8 @@ public class AudioEmitter : MonoBehaviour
     public void Stop()
     {
         m_source.Stop();
+        // Ends the timer too, so a stale one never ends the emitter's next sound.
+        m_isRunning = false;
         // Invokes the end callback directly, so Stop alone returns the emitter to the pool.
         OnAudioEnded?.Invoke(this);
     }

@@ -38,7 +38,7 @@ public class ContextState : IState
 
     /// <summary>
     /// The target camera is raised before the old one is lowered, so the brain always has a camera
-    /// at top priority.
+    /// at top priority; a target that is already live stays raised.
     /// </summary>
     public void TransitionToCamera()
     {
@@ -47,8 +47,8 @@ public class ContextState : IState
         m_cam.Priority.Value = ACTIVE_PRIORITY;
         m_cam.Prioritize();
 
-        // If the target camera is already live, this leaves it at 0 right after raising it.
-        currentCam.Priority.Value = DEFAULT_PRIORITY;
+        if (currentCam != null && currentCam != m_cam)
+            currentCam.Priority.Value = DEFAULT_PRIORITY;
     }
 
     protected virtual void ChangeContext(InputDirection direction) { }

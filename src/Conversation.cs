@@ -26,5 +26,6 @@ public class Conversation : ScriptableObject
             Message = message,
             FromPlayer = fromPlayer
         });
+        m_hasNewMessages = true;
     }
 }

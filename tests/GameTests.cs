@@ -50,6 +50,10 @@ public class GameTests
 
         Assert.Equal(new[] { 0, 0, 99, 0, 0 }, Priorities());
         Assert.StartsWith("==== ChatCam ====", session.Play("[wait 0]"));
+
+        ((ContextState)Office.Get<Dictionary<string, IState>>(Locator.GameManager, "m_states")["chat"]).TransitionToCamera();
+
+        Assert.Equal(new[] { 0, 0, 99, 0, 0 }, Priorities());
     }
 
     [Fact]
@@ -226,6 +230,12 @@ public class GameTests
         Assert.All(emitters.Cast<Transform>(), emitter => Assert.False(emitter.gameObject.activeSelf || emitter.GetComponent<AudioEmitter>().IsPlaying));
         session.Type("cd ..");
         Assert.Equal(8, emitters.Cast<Transform>().Count());
+
+        // An emitter stopped before its clip ended, reused for a looping sound, plays on.
+        Locator.AudioController.StopAudios();
+        Locator.AudioController.Play(new AudioData { Clip = AudioClip.Create("hum", 4410, 1, 44100, false), Loop = true });
+        session.Play("[wait 0.2]");
+        Assert.Single(emitters.Cast<Transform>(), emitter => emitter.gameObject.activeSelf && emitter.GetComponent<AudioEmitter>().IsPlaying);
     }
 
     [Fact]
