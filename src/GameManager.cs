@@ -31,7 +31,7 @@ public class GameManager : MonoBehaviour
     private AudioController m_audioController;
     private EmployeeDatabase m_employeeDatabase;
     private ZlackChannelDatabase m_zlackChannelDatabase;
-    private ConversationsDatabase m_conversartionsDatabase;
+    private ConversationsDatabase m_conversationsDatabase;
     private StateMachine m_machine;
     private Dictionary<string, IState> m_states;
 
@@ -78,11 +78,11 @@ public class GameManager : MonoBehaviour
         Console console = new(fs, helpFile);
 
         m_console = console;
-        m_conversartionsDatabase = new ConversationsDatabase();
+        m_conversationsDatabase = new ConversationsDatabase();
         // The chat opens with only the "Boss" conversation.
         m_chat = new Chat
         (
-            new [] { m_conversartionsDatabase.GetConversation("Boss") }
+            new [] { m_conversationsDatabase.GetConversation("Boss") }
         );
     }
 
@@ -121,7 +121,7 @@ public class GameManager : MonoBehaviour
 
     public Conversation GetConversation(string name)
     {
-        return m_conversartionsDatabase.GetConversation(name);
+        return m_conversationsDatabase.GetConversation(name);
     }
 
     public bool IsRoleCompleted(string role)
