@@ -75,9 +75,7 @@ public class GameManager : MonoBehaviour
 
         Filesystem fs = new();
         fs.SwitchToAccount(initialLocalFolder);
-        Console console = new(fs, helpFile);
-
-        m_console = console;
+        m_console = new(fs, helpFile);
         m_conversationsDatabase = new ConversationsDatabase();
         // The chat opens with only the "Boss" conversation.
         m_chat = new Chat
