@@ -61,7 +61,7 @@ public class AudioController
     {
         // New emitters start inactive and subscribe once to their end event; the subscription
         // lives as long as the emitter does.
-        AudioEmitter emitter = Object.Instantiate<AudioEmitter>(m_emitterPrefab, m_audiosRoot);
+        AudioEmitter emitter = Object.Instantiate(m_emitterPrefab, m_audiosRoot);
         emitter.OnAudioEnded += OnAudioEnded;
         emitter.gameObject.SetActive(false);
 

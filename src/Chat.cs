@@ -11,7 +11,7 @@ public class Chat
 
     public Action<string[]> OnShowMessages;
 
-    public Conversation[] Conversations { get { return m_conversations.Values.ToArray<Conversation>(); } }
+    public Conversation[] Conversations { get { return m_conversations.Values.ToArray(); } }
 
     public Chat(Conversation[] conversations)
     {
