@@ -13,8 +13,8 @@ public class Conversation : ScriptableObject
 
     public string Name { get { return m_name; } }
     /// <summary>
-    /// Returns a fresh array copy on every access, so ShowMessages copies the list again for each
-    /// message it reads.
+    /// Returns a fresh array copy on every access; changing that copy leaves the conversation as it
+    /// was.
     /// </summary>
     public ConversationMessage[] Messages { get { return m_messages.ToArray(); } }
     public bool HasNewMessages { get { return m_hasNewMessages; } }
